@@ -8,7 +8,7 @@ namespace HybridMailApp.DAL
         /// The other addresses are built from Base once, when the class first loads, so changing
         /// Base later leaves them on the old root.
         /// </summary>
-        public static string Base = "https://mail-service.example/api/";
+        public static string Base = Environment.GetEnvironmentVariable("MAIL_SERVICE_API") ?? "https://mail-service.example/api/";
 
         public static string Token = Base + "Users/authenticate";
         public static string User = Base + "Users/UserID";
