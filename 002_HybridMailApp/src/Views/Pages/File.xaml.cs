@@ -143,6 +143,8 @@ namespace HybridMailApp.Views.Pages
             if (dlg.ShowDialog() == true)
             {
                 PageCountString = "1 / 1";
+                // DocumentLoaded then sets FilePath, which Next requires.
+                PdfViewerLegacy.Win7Viewer.OpenDocument(dlg.FileName, "", true, true);
             }
         }
 

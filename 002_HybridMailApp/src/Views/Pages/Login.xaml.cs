@@ -1,6 +1,7 @@
 using System;
 using HybridMailApp.DAL;
 using HybridMailApp.DAL.Models;
+using HybridMailApp.Infrastructure;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -45,6 +46,7 @@ namespace HybridMailApp.Views.Pages
             // branch reads session.Error, so the authenticator must set it then.
             if (session.User != null && session.Token != null)
             {
+                SessionManager.CurrentSession = session;
                 NavigationService.Navigate(new Uri("Views/Pages/File.xaml", UriKind.Relative));
             }
             else

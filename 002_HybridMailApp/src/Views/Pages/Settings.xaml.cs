@@ -23,7 +23,8 @@ namespace HybridMailApp.Views.Pages
 
         private void ForgetUserButton_Click(object sender, RoutedEventArgs e)
         {
-            
+            SessionManager.CurrentSession = null;
+            NavigationService.Navigate(new Uri("Views/Pages/Login.xaml", UriKind.Relative));
         }
 
         private void CancelButton_Click(object sender, RoutedEventArgs e)

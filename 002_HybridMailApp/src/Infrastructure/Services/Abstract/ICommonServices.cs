@@ -1,0 +1,11 @@
+namespace HybridMailApp.Infrastructure.Services.Abstract
+{
+    public interface INavigationService
+    {
+    }
+
+    public interface ICommonServices
+    {
+        INavigationService NavigationService { get; }
+    }
+}

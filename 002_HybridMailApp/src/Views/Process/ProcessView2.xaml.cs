@@ -1,0 +1,22 @@
+using MahApps.Metro.Controls;
+using System;
+using System.Windows;
+
+namespace HybridMailApp.Views.Process
+{
+    /// <summary>
+    /// The main window: the pages select its tabs, and its frame starts on Login.
+    /// </summary>
+    public partial class ProcessView2 : MetroWindow
+    {
+        public ProcessView2()
+        {
+            InitializeComponent();
+        }
+
+        private void Settings_Click(object sender, RoutedEventArgs e)
+        {
+            MainFrame.Navigate(new Uri("/Views/Pages/Settings.xaml", UriKind.Relative));
+        }
+    }
+}
