@@ -8,6 +8,7 @@ using System.Windows.Controls;
 using System.Windows.Forms.VisualStyles;
 using Microsoft.Win32;
 using CustomControls;
+using NovaPDFUtils;
 using ServiceClient;
 using System.ComponentModel;
 using System.IO;
@@ -186,14 +187,13 @@ namespace ProfileManager
 
             if (File.Exists(FileName))
             {
-                // The format is chosen by the extension alone, and the check is case-sensitive, so
-                // a file ending in ".NVE" matches neither branch. ImportingVersion then keeps
-                // whatever value the previous file set.
-                if (FileName.EndsWith(".nve"))
+                // The format is chosen by the extension alone, ignoring case as Windows names do, so
+                // "X.NVE" reads as an .nve file.
+                if (FileName.EndsWith(".nve", StringComparison.OrdinalIgnoreCase))
                 {
                     ImportingVersion = Version.Version7;
                 }
-                else if (FileName.EndsWith(".nvd"))
+                else if (FileName.EndsWith(".nvd", StringComparison.OrdinalIgnoreCase))
                 {
                     // The client is created once, on the first .nvd file, and reused for later
                     // files opened in this window. It targets App.RemoteAddress only when App.Port

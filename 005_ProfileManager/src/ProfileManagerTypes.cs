@@ -51,8 +51,8 @@ namespace ProfileManager
         None,
         Version7,
         Version8,
-        Version9,
-        Version10
+        Version9GdiPlin,
+        Version10Universal
     }; 
     #endregion
 }
