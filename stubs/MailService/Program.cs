@@ -28,8 +28,7 @@ namespace MailService
             var jobs = new ConcurrentDictionary<int, JsonObject>();
             int lastJobId = 0;
 
-            JsonNode Organisation(JsonNode user) =>
-                data["Organisations"].AsArray().FirstOrDefault(o => (int)o["Id"] == (int)user["OrganisationId"]);
+            JsonNode Organisation(int id) => data["Organisations"].AsArray().FirstOrDefault(o => (int)o["Id"] == id);
 
             // The signed-in user that the request's bearer token names, or null.
             JsonNode SignedIn(HttpRequest request)
@@ -64,7 +63,7 @@ namespace MailService
             app.MapPost("/api/Rules", (HttpRequest request) =>
             {
                 JsonNode user = SignedIn(request);
-                return user == null ? Results.Problem(statusCode: 401) : Results.Json(new JsonObject { ["Rules"] = Organisation(user)["Rules"].DeepClone() });
+                return user == null ? Results.Problem(statusCode: 401) : Results.Json(new JsonObject { ["Rules"] = Organisation((int)user["OrganisationId"])["Rules"].DeepClone() });
             });
 
             app.MapPost("/api/Jobs/JobData", (HttpRequest request, JsonObject job) =>
@@ -108,12 +107,12 @@ namespace MailService
             app.MapGet("/api/Users/OrgString/{email}", (string email) =>
             {
                 JsonNode user = data["Users"].AsArray().FirstOrDefault(u => (string)u["Email"] == email);
-                return user == null ? Results.NotFound() : Results.Text((string)Organisation(user)["OrgString"]);
+                return user == null ? Results.NotFound() : Results.Text((string)Organisation((int)user["OrganisationId"])["OrgString"]);
             });
 
             app.MapGet("/api/Theme/GetTheme", (int organisationId) =>
             {
-                JsonNode theme = data["Organisations"].AsArray().FirstOrDefault(o => (int)o["Id"] == organisationId)?["Theme"];
+                JsonNode theme = Organisation(organisationId)?["Theme"];
                 return theme == null ? Results.NotFound() : Results.Json(theme);
             });
 
