@@ -30,7 +30,7 @@ namespace ActivationClientLibrary
 		/// </summary>
 		public static bool ForceSilent { get; set; }
 
-		private readonly ProxySettingsViewModel proxySettings = new ProxySettingsViewModel();
+		private ProxySettingsViewModel proxySettings = new ProxySettingsViewModel();
 		private Grid currentGrid;
 		// The page, and its help topic, that the result page's error button goes back to.
 		private Grid errorGrid;
@@ -51,7 +51,7 @@ namespace ActivationClientLibrary
 
 		/// <summary>
 		/// Gives each named field of the owner whose name is a key its caption; a TextBlock that hosts
-		/// a hyperlink puts it into the hyperlink.
+		/// a hyperlink puts it into the hyperlink, in place of the caption its handler gave it.
 		/// </summary>
 		internal static void SetCaptions(object owner)
 		{
@@ -64,7 +64,10 @@ namespace ActivationClientLibrary
 				if (element is TextBlock host && host.Inlines.FirstInline is Hyperlink)
 					element = host.Inlines.FirstInline;
 				if (element is Hyperlink hyperlink)
+				{
+					hyperlink.Inlines.Clear();
 					hyperlink.Inlines.Add(new Run(caption));
+				}
 				else if (element is TextBlock textBlock)
 					textBlock.Text = caption;
 				else if (element is ContentControl control)
@@ -172,12 +175,12 @@ namespace ActivationClientLibrary
 
 		/// <summary>
 		/// The key, or the licence file's text, with the user's details; null after a message when the
-		/// key is empty.
+		/// chosen source, the key or the licence file's path, is empty.
 		/// </summary>
 		private string BuildActivationRequest(string operation)
 		{
 			string key = KeyBox.Text.Trim();
-			if (LicenseFileRadioButton.IsChecked != true && key.Length == 0)
+			if ((LicenseFileRadioButton.IsChecked == true ? LicenseFileTextBox.Text.Trim() : key).Length == 0)
 			{
 				ShowMessage(_resources["EmptyKey"].ToString());
 				return null;
@@ -379,14 +382,20 @@ namespace ActivationClientLibrary
 
 		private void ProxyHyperlink_Click(object sender, RoutedEventArgs e)
 		{
-			ProxySettings window = new ProxySettings { DataContext = proxySettings, Owner = this };
+			// The dialog edits a copy, so Cancel leaves the kept settings as they were; Save keeps it.
+			ProxySettingsViewModel edited = new ProxySettingsViewModel {
+				UseProxy = proxySettings.UseProxy, Server = proxySettings.Server,
+				RequireAuthentication = proxySettings.RequireAuthentication, Username = proxySettings.Username
+			};
+			ProxySettings window = new ProxySettings { DataContext = edited, Owner = this };
 			SetCaptions(window);
 			window.PortNumericSpin.Value = proxySettings.Port;
 			window.PasswordTextBox.Password = proxySettings.Pass;
 			if (window.ShowDialog() == true)
 			{
-				proxySettings.Port = window.PortNumericSpin.Value;
-				proxySettings.Pass = window.PasswordTextBox.Password;
+				edited.Port = window.PortNumericSpin.Value;
+				edited.Pass = window.PasswordTextBox.Password;
+				proxySettings = edited;
 			}
 		}
 

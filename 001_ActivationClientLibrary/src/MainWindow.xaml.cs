@@ -281,12 +281,16 @@ namespace ActivationClientLibrary
 
 		/// <summary>
 		/// A null handler leaves the button with no Click handler; BackButton is created that way.
+		/// The handler's name is the key of the button's caption, as it is of a hyperlink's.
 		/// </summary>
 		private static Button AddButton(Panel panel, RoutedEventHandler click)
 		{
 			Button button = Add(panel, new Button());
 			if (click != null)
+			{
 				button.Click += click;
+				button.Content = _resources[click.Method.Name];
+			}
 			return button;
 		}
 
@@ -297,6 +301,8 @@ namespace ActivationClientLibrary
 		{
 			Hyperlink hyperlink = new Hyperlink();
 			hyperlink.Click += click;
+			if (_resources.Contains(click.Method.Name))
+				hyperlink.Inlines.Add(new Run(_resources[click.Method.Name].ToString()));
 			textBlock.Inlines.Add(hyperlink);
 			return hyperlink;
 		}
