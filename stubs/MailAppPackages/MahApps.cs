@@ -1,8 +1,11 @@
 // Stand-in for MahApps.Metro (not served here): the window and tab item the mail app uses, and its
-// dialogs as plain WPF windows owned by the MetroWindow.
+// dialogs as plain WPF windows owned by the MetroWindow. The controls are mapped to the package's XAML namespace.
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Markup;
+
+[assembly: XmlnsDefinition("http://metro.mahapps.com/winfx/xaml/controls", "MahApps.Metro.Controls")]
 
 namespace MahApps.Metro.Controls
 {

@@ -1,12 +1,11 @@
 // Stand-in for PdfPrintingNet's PdfViewer (the package is not served here). A renderer is not rebuilt:
-// it reads the document and counts its pages, and draws only the file name and the page count.
+// it opens the document with PdfPig for its page count, and draws only the file name and the page count.
 // SetLicenseInfo takes no key as valid, so the viewer stays unlicensed and says "evaluation" on its face.
 using System;
 using System.Drawing;
 using System.IO;
-using System.Text;
-using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using UglyToad.PdfPig;
 
 namespace PdfViewerNet
 {
@@ -59,12 +58,12 @@ namespace PdfViewerNet
         }
 
         /// <summary>
-        /// Reads the file (an unreadable one throws) and counts its page objects.
+        /// Opens the file with its password (an unreadable one throws) and takes its page count.
         /// </summary>
         public void OpenDocument(string path, string password, bool showFirstPage, bool fitToPage)
         {
-            string text = Encoding.Latin1.GetString(File.ReadAllBytes(path));
-            NumberOfPages = Regex.Matches(text, @"/Type\s*/Page(?![a-zA-Z])").Count;
+            using (PdfDocument document = PdfDocument.Open(path, new ParsingOptions { Password = password }))
+                NumberOfPages = document.NumberOfPages;
             fileName = path;
             Invalidate();
             DocumentLoaded?.Invoke(this, new DocumentLoadedEventArgs(path));

@@ -1,3 +1,4 @@
+using HybridMailApp.Infrastructure;
 using MahApps.Metro.Controls;
 using System;
 using System.Windows;
@@ -14,9 +15,13 @@ namespace HybridMailApp.Views.Process
             InitializeComponent();
         }
 
+        /// <summary>
+        /// Settings reads the signed-in session, so it opens only while there is one.
+        /// </summary>
         private void Settings_Click(object sender, RoutedEventArgs e)
         {
-            MainFrame.Navigate(new Uri("/Views/Pages/Settings.xaml", UriKind.Relative));
+            if (SessionManager.CurrentSession != null)
+                MainFrame.Navigate(new Uri("/Views/Pages/Settings.xaml", UriKind.Relative));
         }
     }
 }
