@@ -18,7 +18,10 @@ namespace ProfileManager
         public string Data { get; set; }
         public bool IsVendor { get; set; }
         public long LastSave { get; set; }
-        public Status Status { get; set; }
+        /// <summary>
+        /// None for an entry of an .nve file, which is not compared with the current settings.
+        /// </summary>
+        public Status? Status { get; set; }
     }
 
     public class SubGroupData
