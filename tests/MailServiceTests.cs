@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Net.Http;
 using System.Threading.Tasks;
 using HybridMailApp.DAL;
 using HybridMailApp.DAL.Models;
@@ -82,6 +83,21 @@ namespace BackEnd.Tests
             Assert.Equal(first + 1, second.Job.JobId);
             Assert.Equal("5a9b2e41-user-0002", second.Job.CreatedUserId);
             Assert.Equal("letter", second.Job.FileName);
+        }
+
+        [Fact]
+        public async Task RefusedRequestsKeepTheSessionsJobAndUser()
+        {
+            Session session = Login("user@mail.example", "letmein");
+            var dispatcher = new HttpDispatcher();
+            var job = new JobDTO { FileName = "letter" };
+            session.Job = job;
+            Header.Token = "expired";
+
+            Assert.Null(await dispatcher.JobUpload(session));
+            Assert.Same(job, session.Job);
+            await Assert.ThrowsAsync<HttpRequestException>(() => dispatcher.GetUserId(session));
+            Assert.Equal("Alex", session.User.FirstName);
         }
 
         [Fact]

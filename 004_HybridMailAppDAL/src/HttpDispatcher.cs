@@ -96,8 +96,9 @@ namespace HybridMailApp.DAL
 
                         using (var response = await Client.SendAsync(request, HttpCompletionOption.ResponseContentRead).ConfigureAwait(false))
                         {
-                            // User fields are copied from the response before the status check.
-                            // The rule set is also requested before that check.
+                            // A failed request throws here, before the user fields are touched or
+                            // the rule set is requested.
+                            response.EnsureSuccessStatusCode();
                             dynamic responseObject = JObject.Parse(await response.Content.ReadAsStringAsync());
                             session.User.Id = responseObject.id;                            
                             session.User.FirstName = responseObject.firstName;
@@ -107,7 +108,6 @@ namespace HybridMailApp.DAL
                             // Loads session.RuleSet using the user fields just filled in, so it
                             // must follow those assignments.
                             await GetRuleSetAsync(session);
-                            response.EnsureSuccessStatusCode();
 
                             return session.User;
                         }
@@ -144,12 +144,12 @@ namespace HybridMailApp.DAL
 
                         using (var response = await Client.SendAsync(request, HttpCompletionOption.ResponseContentRead).ConfigureAwait(false))
                         {
+                            response.EnsureSuccessStatusCode();
+
                             dynamic responseObject = JObject.Parse(await response.Content.ReadAsStringAsync());
 
                             // Set RuleSet Object
                             session.RuleSet = responseObject.ToObject<RuleSet>();
-
-                            response.EnsureSuccessStatusCode();
 
                             return true;
                         }
@@ -198,8 +198,8 @@ namespace HybridMailApp.DAL
                         var fileName = session.Job.FileName;
 
                         // FileMode.Open throws if the file is missing. The catch below then turns
-                        // that into false.
-                        var stream = new System.IO.FileStream(file, FileMode.Open);
+                        // that into false. It is only read, so a read-only file uploads too.
+                        var stream = new System.IO.FileStream(file, FileMode.Open, FileAccess.Read);
 
                         // The part name is the local path, and the filename sent is
                         // session.Job.FileName.
@@ -256,12 +256,13 @@ namespace HybridMailApp.DAL
 
                         using (var response = await Client.SendAsync(request, HttpCompletionOption.ResponseContentRead).ConfigureAwait(false))
                         {
+                            response.EnsureSuccessStatusCode();
+
                             dynamic responseObject = JObject.Parse(await response.Content.ReadAsStringAsync());
 
                             // Set Job Object
                             s.Job = responseObject.ToObject<JobDTO>();
                             
-                            response.EnsureSuccessStatusCode();
                             return s;
                         }
                     }
@@ -270,8 +271,7 @@ namespace HybridMailApp.DAL
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
-                // Returns null on failure. By this point s.Job may already hold the parsed error
-                // response.
+                // Returns null on failure; s.Job keeps the job that was sent.
                 return null;
             }
         }
