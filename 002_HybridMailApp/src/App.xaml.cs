@@ -72,12 +72,20 @@ namespace HybridMailApp
                 {
                     // Only top-level files are deleted, not subfolders. This runs before the
                     // printer import below, so a leftover file of the same name cannot make that
-                    // copy fail.
+                    // copy fail. A file that can't be deleted (one still open, say) is logged and
+                    // left, so the folder setup below still runs.
                     DirectoryInfo di = new DirectoryInfo( LocalDir );
 
                     foreach ( FileInfo file in di.GetFiles() )
                     {
-                        file.Delete();
+                        try
+                        {
+                            file.Delete();
+                        }
+                        catch ( Exception ex )
+                        {
+                            log.Error( ex.Message );
+                        }
                     }
                 }
 

@@ -11,7 +11,7 @@ namespace HybridMailApp
             // Entropy is the assembly full name, version included, so text protected under another
             // name or version will not decrypt.
             var additionalEntropy = System.Text.Encoding.ASCII.GetBytes(System.Reflection.Assembly.GetExecutingAssembly().FullName);
-            return Convert.ToBase64String(ProtectedData.Protect(System.Text.Encoding.ASCII.GetBytes(str), additionalEntropy, DataProtectionScope.CurrentUser));
+            return Convert.ToBase64String(ProtectedData.Protect(System.Text.Encoding.UTF8.GetBytes(str), additionalEntropy, DataProtectionScope.CurrentUser));
         }
 
         public static string Unprotect(string str)
@@ -19,7 +19,7 @@ namespace HybridMailApp
             // Expects Base64 text from Protect; other input throws.
             var additionalEntropy = Convert.FromBase64String(str);
             byte[] additionalEntropy2 = System.Text.Encoding.ASCII.GetBytes(System.Reflection.Assembly.GetExecutingAssembly().FullName);
-            return System.Text.Encoding.ASCII.GetString(ProtectedData.Unprotect(additionalEntropy, additionalEntropy2, DataProtectionScope.CurrentUser));
+            return System.Text.Encoding.UTF8.GetString(ProtectedData.Unprotect(additionalEntropy, additionalEntropy2, DataProtectionScope.CurrentUser));
         }
     }
 }

@@ -7,10 +7,12 @@ namespace HybridMailApp.BLL.Utilities
     {
         private static ManagementObject GetMngObj(string className)
         {
-            var wmi = new ManagementClass(className);
+            // Both are released when the method returns.
+            using var wmi = new ManagementClass(className);
+            using var instances = wmi.GetInstances();
             // Only the first non-null instance is returned, since Win32_OperatingSystem describes
             // the one running system.
-            foreach (ManagementObject mo in wmi.GetInstances())
+            foreach (ManagementObject mo in instances)
             {
                 if (mo != null)
                 {

@@ -44,9 +44,8 @@ namespace HybridMailApp.Views.Pages
             File r = (File)d;
             if (r.PageCountString != null)
             {
-                // WPF raises no change callback when the assigned value equals the current one, so
-                // this reassignment re-enters the callback at most once.
-                r.PageCountString = "Page 1/1";
+                // Shown in the toolbar as it was assigned.
+                r.pdfToolBarPageCount.Text = r.PageCountString;
             }
         }
 

@@ -157,11 +157,11 @@ namespace HybridMailApp.Views.Pages
                         if (
                             !SessionManager.CurrentSession.DemoSession)
                         {
-                            // Single throws if no panel, or more than one panel, carries the
-                            // rule's control name.
-                            if (controls.Single(ctl => ctl.Name == rule.ControlType) != null)
+                            // A rule whose control name no panel carries is skipped; where two
+                            // panels share it, the first is used.
+                            if (controls.FirstOrDefault(ctl => ctl.Name == rule.ControlType) != null)
                             {
-                                StackPanel ctrl = controls.Single(ctl => ctl.Name == rule.ControlType);
+                                StackPanel ctrl = controls.FirstOrDefault(ctl => ctl.Name == rule.ControlType);
                                 if (rule.IsEnforced)
                                 {
                                     ctrl.Visibility = Visibility.Visible;

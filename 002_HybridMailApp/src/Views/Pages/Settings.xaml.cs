@@ -46,6 +46,8 @@ namespace HybridMailApp.Views.Pages
                 if (MailingProfileManager.DeleteProfile(selectedProfile.Name, App.ProfileDirectory, SessionManager.CurrentSession.User.Email))
                 {
                     MessageBox.Show(selectedProfile.Name + " Deleted");
+                    // Reloads the list, so the deleted profile can't be chosen again.
+                    Combo_profiles_Loaded(combo_profiles, e);
                 }
                 else
                 {
