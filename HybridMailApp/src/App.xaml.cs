@@ -183,11 +183,9 @@ namespace HybridMailApp
                 if ( e.Args != null && e.Args.Count() > 0 )
                 {
                     // Only the first argument is used; any others are ignored.
-                    PdfPath = e.Args[0].ToString();
+                    PdfPath = e.Args[0];
 
-                    string appur_log = "Printer import detected ---- Path: " + PdfPath;
-
-                    log.Info( appur_log );
+                    log.Info( "Printer import detected ---- Path: " + PdfPath );
 
                     // Copy the PDF into the data directory
 

@@ -17,9 +17,9 @@ namespace HybridMailApp
         public static string Unprotect(string str)
         {
             // Expects Base64 text from Protect; other input throws.
-            var additionalEntropy = Convert.FromBase64String(str);
-            byte[] additionalEntropy2 = System.Text.Encoding.ASCII.GetBytes(System.Reflection.Assembly.GetExecutingAssembly().FullName);
-            return System.Text.Encoding.UTF8.GetString(ProtectedData.Unprotect(additionalEntropy, additionalEntropy2, DataProtectionScope.CurrentUser));
+            var encryptedData = Convert.FromBase64String(str);
+            byte[] additionalEntropy = System.Text.Encoding.ASCII.GetBytes(System.Reflection.Assembly.GetExecutingAssembly().FullName);
+            return System.Text.Encoding.UTF8.GetString(ProtectedData.Unprotect(encryptedData, additionalEntropy, DataProtectionScope.CurrentUser));
         }
     }
 }

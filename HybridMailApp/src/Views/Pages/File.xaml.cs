@@ -56,8 +56,7 @@ namespace HybridMailApp.Views.Pages
             ShowsNavigationUI = false;
             // This requires the main window to be a MetroWindow that holds a MetroTabItem named
             // "ImportTab". Otherwise the cast or the property access throws.
-            var MetroWindow = ((MahApps.Metro.Controls.MetroWindow)System.Windows.Application.Current.MainWindow);
-            ((MahApps.Metro.Controls.MetroTabItem)MetroWindow.FindName("ImportTab")).IsSelected = true;
+            ((MahApps.Metro.Controls.MetroTabItem)((MahApps.Metro.Controls.MetroWindow)System.Windows.Application.Current.MainWindow).FindName("ImportTab")).IsSelected = true;
             AddressBlock = new HybridMailApp.Controls.AddressBlock()
             {
                 HorizontalAlignment = System.Windows.HorizontalAlignment.Left,
@@ -165,7 +164,7 @@ namespace HybridMailApp.Views.Pages
             }
         }
 
-        private void Button_Click_1(object sender, RoutedEventArgs e)
+        private void Exit_Click(object sender, RoutedEventArgs e)
         {
             System.Windows.Application.Current.Shutdown();
         }

@@ -88,7 +88,6 @@ namespace HybridMailApp.Views.Pages
             Job.PaperSizeId = this.combo_papersizes.SelectedIndex;
             Job.EnvelopeSizeId = this.combo_envelope.SelectedIndex;
             Job.PaperweightId = this.combo_paperweight.SelectedIndex;
-            Job.EnvelopeSizeId = this.combo_envelope.SelectedIndex;
             // The item at position 0 is "1", so position 3 gives 4 pages. With nothing selected
             // this gives 0.
             Job.PagesPerPack = this.combo_pagesperpack.SelectedIndex + 1;
@@ -140,10 +139,9 @@ namespace HybridMailApp.Views.Pages
             if (!SessionManager.CurrentSession.DemoSession && !App.IsOldAPI)
             {
                 // Copied into a list so the visual tree is walked once rather than once per rule.
-                IEnumerable<StackPanel> cControls = UIHelper.FindVisualChildren<StackPanel>(this);
                 List<StackPanel> controls = new List<StackPanel>();
 
-                foreach (StackPanel ctl in cControls)
+                foreach (StackPanel ctl in UIHelper.FindVisualChildren<StackPanel>(this))
                 {
                     controls.Add(ctl);
                 }
@@ -187,7 +185,8 @@ namespace HybridMailApp.Views.Pages
 
         private void UpdateProfileStack()
         {
-            MailingProfileManager mpm = new MailingProfileManager(SessionManager.CurrentSession.User.Email, App.ProfileDirectory);
+            // Sets the profile directory that the calls taking only an email use.
+            new MailingProfileManager(SessionManager.CurrentSession.User.Email, App.ProfileDirectory);
             var profiles = MailingProfileManager.GetProfiles(SessionManager.CurrentSession.User.Email);
 
             // Removes every child except the last, which is the Save Profile button declared in
@@ -214,7 +213,7 @@ namespace HybridMailApp.Views.Pages
 
                 profilestack.Children.Add(icon);
                 profilestack.Children.Add(profilelabel);
-                profilestack.MouseLeftButtonDown += StackPanel_MouseLeftButtonDown1;
+                profilestack.MouseLeftButtonDown += ProfileStack_MouseLeftButtonDown;
 
                 // Both inserts go to index 0, so each separator sits just before its profile, and
                 // profiles appear in reverse of the order GetProfiles returns them.
@@ -228,7 +227,7 @@ namespace HybridMailApp.Views.Pages
 
         }
 
-        private void StackPanel_MouseLeftButtonDown1(object sender, MouseButtonEventArgs e)
+        private void ProfileStack_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             var label =((StackPanel)sender).Children.OfType<TextBlock>().FirstOrDefault();
 
@@ -296,7 +295,7 @@ namespace HybridMailApp.Views.Pages
             #endregion
             // ShowInputAsync returns null when the dialog is cancelled, and nothing is saved in
             // that case.
-            string result = await window.ShowInputAsync("Please enter a profile name", "Profile name"); ;
+            string result = await window.ShowInputAsync("Please enter a profile name", "Profile name");
             if (result != null)
             {
                 if (MailingProfileManager.GetProfiles(SessionManager.CurrentSession.User.Email).Where(pf => pf.Name == result).FirstOrDefault() != null)
@@ -325,24 +324,21 @@ namespace HybridMailApp.Views.Pages
 
         private void combo_papersizes_Loaded(object sender, RoutedEventArgs e)
         {
-            List<DAL.Models.PaperSize> dtos = SessionManager.CurrentSession.PaperSizes;
-            this.combo_papersizes.ItemsSource = dtos;
+            this.combo_papersizes.ItemsSource = SessionManager.CurrentSession.PaperSizes;
             this.combo_papersizes.SelectedValuePath = "PaperSizeId";
             this.combo_papersizes.DisplayMemberPath = "Name";
         }
 
         private void combo_paperweight_Loaded(object sender, RoutedEventArgs e)
         {
-            List<DAL.Models.Paperweight> dtos = SessionManager.CurrentSession.Paperweights;
-            this.combo_paperweight.ItemsSource = dtos;
+            this.combo_paperweight.ItemsSource = SessionManager.CurrentSession.Paperweights;
             this.combo_paperweight.SelectedValuePath = "PaperWeightId";
             this.combo_paperweight.DisplayMemberPath = "Name";
         }
 
         private void combo_envelope_Loaded(object sender, RoutedEventArgs e)
         {
-            List<DAL.Models.EnvelopeSize> dtos = SessionManager.CurrentSession.EnvelopeSizes;
-            this.combo_envelope.ItemsSource = dtos;
+            this.combo_envelope.ItemsSource = SessionManager.CurrentSession.EnvelopeSizes;
             this.combo_envelope.SelectedValuePath = "EnvelopeId";
             this.combo_envelope.DisplayMemberPath = "Name";
         }

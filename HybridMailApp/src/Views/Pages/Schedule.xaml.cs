@@ -27,8 +27,7 @@ namespace HybridMailApp.Views.Pages
 
 			// Expects the main window to be a MetroWindow with a tab named DespatchTab, and the
 			// casts throw otherwise.
-			var tab = (MahApps.Metro.Controls.MetroTabItem)((MahApps.Metro.Controls.MetroWindow)Application.Current.MainWindow).FindName("DespatchTab");
-			tab.IsSelected = true;
+			((MahApps.Metro.Controls.MetroTabItem)((MahApps.Metro.Controls.MetroWindow)Application.Current.MainWindow).FindName("DespatchTab")).IsSelected = true;
 
 			Job = SessionManager.CurrentSession.Job;
 			Job.FileName = Path.GetFileNameWithoutExtension(SessionManager.CurrentSession.File);
