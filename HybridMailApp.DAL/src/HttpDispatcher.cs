@@ -53,8 +53,7 @@ namespace HybridMailApp.DAL
                             // The body is stored as the token before the status check. After a
                             // failed request, Token holds the error body, so callers must check
                             // session.Error rather than Token.
-                            var t = await response.Content.ReadAsStringAsync();
-                            session.Token = t;
+                            session.Token = await response.Content.ReadAsStringAsync();
                             // Throws on a non-success status, which sends control to the catch
                             // below. This method never throws to its caller.
                             response.EnsureSuccessStatusCode();
@@ -317,10 +316,8 @@ namespace HybridMailApp.DAL
                 // If response is good
                 if (result.IsSuccessStatusCode)
                 {
-                    // Declared dynamic, so the DeserializeObject call below is bound at runtime.
-                    dynamic o = await result.Content.ReadAsStringAsync();
                     // A JSON empty array gives an empty list, while null means the request failed.
-                    return Newtonsoft.Json.JsonConvert.DeserializeObject<List<PaperSize>>(o);                    
+                    return JsonConvert.DeserializeObject<List<PaperSize>>(await result.Content.ReadAsStringAsync());
                 }
                 return null;
             }
@@ -344,8 +341,7 @@ namespace HybridMailApp.DAL
                 // If response is good
                 if (result.IsSuccessStatusCode)
                 {
-                    dynamic o = await result.Content.ReadAsStringAsync();
-                    return Newtonsoft.Json.JsonConvert.DeserializeObject<List<Paperweight>>(o);
+                    return JsonConvert.DeserializeObject<List<Paperweight>>(await result.Content.ReadAsStringAsync());
                 }
                 return null;
             }
@@ -369,8 +365,7 @@ namespace HybridMailApp.DAL
                 // If response is good
                 if (result.IsSuccessStatusCode)
                 {
-                    dynamic o = await result.Content.ReadAsStringAsync();
-                    return Newtonsoft.Json.JsonConvert.DeserializeObject<List<EnvelopeSize>>(o);
+                    return JsonConvert.DeserializeObject<List<EnvelopeSize>>(await result.Content.ReadAsStringAsync());
                 }
                 return null;
             }
