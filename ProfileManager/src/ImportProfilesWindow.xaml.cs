@@ -26,7 +26,7 @@ namespace ProfileManager
         bool isAdminMode = false;
         bool importAllPresets = false;
         bool importAsCurrentUser = false;
-        Version importingVersion = 0;
+        Version importingVersion = Version.None;
         public static bool IsOpened = false;
         ServiceClient.WAFService.WAFServiceContract client;
 
@@ -244,7 +244,7 @@ namespace ProfileManager
                         // This overwrites the IsPublic value set from parser.profiles just above,
                         // using the "PublicProfile" key of the profile's own section. Only the
                         // exact text "1" counts as public.
-                        importProfile.IsPublic = (parser.keyPairs[secPair].ToString() == "1") ? true : false;
+                        importProfile.IsPublic = parser.keyPairs[secPair] == "1";
                     }
                 }
                 else
