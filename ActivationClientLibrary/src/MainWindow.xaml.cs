@@ -14,10 +14,7 @@ namespace ActivationClientLibrary
 	/// 
 	public partial class MainWindow : Window, IAppData
 	{
-		/// <summary>
-		/// Equal to HelpConstants.activate (52).
-		/// </summary>
-		private static int helpId = 52;
+		private static int helpId = (int)HelpConstants.activate;
 		public static string magazineDescription = "Get a Free Key and Activate the program to use it";
 		public static string buyButtonCaption = "Get free key";
 		public static string upgradeButtonCaption = "Upgrade to pro";
